@@ -392,7 +392,7 @@ public class Character_Controller : MonoBehaviour {
         {
             canEnterWindow = false;
         }
-        if (collision.gameObject.tag == "door")
+        if (collision.gameObject.tag == "frontDoor")
         {
             canEnterDoor = false;
         }
