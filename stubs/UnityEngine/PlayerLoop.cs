@@ -22,7 +22,7 @@ namespace UnityEngine
             foreach (Behaviour b in behaviours.Where(b => !b.started)) { b.started = true; Send(b, "Start"); }
             foreach (Behaviour b in behaviours)
             {
-                if (b.enabled && b.started && b.gameObject.activeInHierarchy) Send(b, "Update");
+                if (b.enabled && b.gameObject.activeInHierarchy) Send(b, "Update");
             }
 
             // triggers: enabled 2D colliders of active objects touch while their x are less than 1 apart
