@@ -100,10 +100,10 @@ public class Character_Controller : MonoBehaviour {
             Scene currentScene = SceneManager.GetActiveScene();
             if (currentScene.name == "Level1_boss")
             {
-                int totalretard = gameTime / 60;
-                int retardManuten = totalretard / 60;
+                int secondsLeft = gameTime / 60;
+                int minutesLeft = secondsLeft / 60;
                 gameTime--;
-                canvas.transform.Find("GameTime").GetComponent<Text>().text = retardManuten + ":" + totalretard;
+                canvas.transform.Find("GameTime").GetComponent<Text>().text = minutesLeft + ":" + secondsLeft;
             }
         }
 
